@@ -1,0 +1,7 @@
+namespace DortaNix.Models;
+
+public enum RadioFamily
+{
+    D890D590,
+    LegacyAnyTone,
+}

@@ -1,0 +1,5 @@
+namespace TORRILIA.ATService.Core;
+
+public class ServiceCore
+{
+}
