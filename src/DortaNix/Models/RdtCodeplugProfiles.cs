@@ -1,5 +1,3 @@
-using DortaNix.Models;
-
 namespace DortaNix.Models;
 
 public sealed record RdtCodeplugProfile(
