@@ -1,5 +1,6 @@
 using System.Text;
 using DortaNix.Models;
+using DortaNix.Protocol;
 
 namespace DortaNix.Tests;
 
@@ -20,8 +21,8 @@ public class ModelsTests
     public void BackupRoundTripsStateAndEscapedText()
     {
         var image = Enumerable.Range(0, RadioProfile.ImageSize).Select(i => (byte)i).ToArray();
-        Write(image, 0x10, " D878UV \0junk");
-        Write(image, 0x30, "A=B\\C\nD\xFF");
+        Write(image, OptionMemoryMap.ModelOffset, " D878UV \0junk");
+        Write(image, OptionMemoryMap.InternalSerialOffset, "A=B\\C\nD\xFF");
         var state = new RadioOptionsState(RadioProfiles.All.Single(p => p.Id == "D878UV"), image);
         var path = Path.GetTempFileName();
 
@@ -36,7 +37,7 @@ public class ModelsTests
     public void StateTextIsNullWhenFieldIsBlank()
     {
         var image = new byte[RadioProfile.ImageSize];
-        Write(image, 0x30, "   ");
+        Write(image, OptionMemoryMap.InternalSerialOffset, "   ");
 
         var state = new RadioOptionsState(RadioProfiles.All[0], image);
 
